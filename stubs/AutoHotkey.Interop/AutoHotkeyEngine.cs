@@ -1,5 +1,5 @@
-// Stand-in for the Windows-only AutoHotkey engine: it runs no script, it prints the
-// version it was made for and the script it is handed.
+// Stand-in for the Windows-only AutoHotkey engine: runs no script, prints the version
+// it was made for and the script it is handed.
 using System;
 
 namespace AutoHotkey.Interop {
