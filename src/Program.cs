@@ -40,10 +40,10 @@ namespace AHK_Script_Runner {
             var ahk = new AutoHotkeyEngine(version);
             if (version == AutoHotKeyVersion.v1) {
                 var lines = script.Split(new[] { "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries);
-                // A line with exactly four colons, as in "^a::Send x", is taken as a hotkey line;
+                // A line with exactly two colons, as in "^a::Send x", is taken as a hotkey line;
                 // if any exist and no line begins with "F24:", a pass-through F24 hotkey is
                 // prepended.
-                if (lines.Count(_ => _.Count(c => c == ':') == 4) != 0)
+                if (lines.Count(_ => _.Count(c => c == ':') == 2) != 0)
                     if (lines.Count(_ => _.ToUpper().StartsWith("F24:")) == 0)
                         script = "F24::Send {F24}" + Environment.NewLine + script;
             }

@@ -35,6 +35,13 @@ public class ProgramTests {
     }
 
     [Fact]
+    public void V1HotkeyScriptGetsOneF24Line() {
+        var handed = "v1\nF24::Send {F24}\n^a::Send x\n";
+        AssertHanded("^a::Send x\n", handed, "/v1");
+        AssertHanded(handed.Substring(3), handed, "/v1");
+    }
+
+    [Fact]
     public void MissingScriptEndsQuietly() {
         using var program = Start("/v1", "/no/such.ahk");
         Assert.True(program.WaitForExit(60000));
